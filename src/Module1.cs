@@ -14,6 +14,8 @@ using sfs;
 using SmartFoxClient;
 using std;
 using sys;
+using ay = std.NativeStringBuffer;
+using co = Native.RefCountedPointer;
 
 internal partial class Module1
 {
@@ -39,7 +41,7 @@ internal partial class Module1
     internal static Progress initializedPerAppDomain;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static unsafe void** __onexitend_app_domain;
 
     [FixedAddressValueType]
     internal static unsafe void* lockHandle;
@@ -51,7 +53,7 @@ internal partial class Module1
     internal static uint __exit_list_size_app_domain;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    internal static unsafe void** __onexitbegin_app_domain;
 
     [DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
     [SuppressUnmanagedCodeSecurity]
@@ -70,50 +72,50 @@ internal partial class Module1
     internal static extern uint _WinMainCRTStartup();
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "_invalid_parameter_noinfo_noreturn", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _invalid_parameter_noinfo_noreturn();
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "atoi", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int atoi(sbyte *p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__CxxQueryExceptionSize", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     internal static extern int __CxxQueryExceptionSize();
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "_CxxThrowException", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void _CxxThrowException(void* p0, _s__ThrowInfo *p1);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "strtol", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int strtol(sbyte *p0, sbyte **p1, int p2);
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__CxxDetectRethrow", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     internal static extern unsafe int __CxxDetectRethrow(void* p0);
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__CxxUnregisterExceptionObject", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void __CxxUnregisterExceptionObject(void* p0, int p1);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "_errno", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int* _errno();
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__CxxExceptionFilter", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
@@ -126,6 +128,7 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void *p0, uint p1);
 
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void *p0);
@@ -135,24 +138,24 @@ internal partial class Module1
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "throwLengthError", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void throwLengthError(sbyte *p0);
 
 
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "throwOutOfRange", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void throwOutOfRange(sbyte *p0);
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "throwInvalidArgument", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void throwInvalidArgument(sbyte *p0);
 
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "throwBadAlloc", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void throwBadAlloc();
@@ -166,19 +169,20 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* @new(uint p0, int p1, sbyte *p2, int p3);
 
+    [DllImport("msvcrt.dll")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* @new(uint p0);
 
 
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__CxxRegisterExceptionObject", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __CxxRegisterExceptionObject(void* p0, void* p1);
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "memmove", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* memmove(void* p0, void* p1, uint p2);
     [SuppressUnmanagedCodeSecurity]
@@ -192,7 +196,7 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__std_exception_destroy", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     internal static extern unsafe void __std_exception_destroy(__std_exception_data *p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -248,13 +252,13 @@ internal partial class Module1
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [DllImport("KERNEL32.dll", EntryPoint = "WideCharToMultiByte", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int WideCharToMultiByte(uint p0, uint p1, char *p2, int p3, sbyte *p4, int p5, sbyte *p6, int *p7);
 
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [DllImport("KERNEL32.dll", EntryPoint = "MultiByteToWideChar", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int MultiByteToWideChar(uint p0, uint p1, sbyte *p2, int p3, char *p4, int p5);
 
@@ -265,72 +269,72 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "destroyStream", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe void destroyStream(cy *p0);
 
 
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "destroyStreamBuffer", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void destroyStreamBuffer(da *p0);
 
   
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "destroyIos", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe void destroyIos(db *p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "constructStream", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe cy* constructStream(cy *p0, da *p1, int p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "setPutArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void setPutArea(da *p0, sbyte *p1, sbyte *p2);
   
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "endOfPutArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sbyte* endOfPutArea(da *p0);
   
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "setGetArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe void setGetArea(da *p0, sbyte *p1, sbyte *p2, sbyte *p3);
     
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "endOfGetArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sbyte* endOfGetArea(da *p0);
     
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "putPointer", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe sbyte* putPointer(da *p0);
  
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "getPointer", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe sbyte* getPointer(da *p0);
     
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "beginOfPutArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sbyte* beginOfPutArea(da *p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "beginOfGetArea", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe sbyte* beginOfGetArea(da *p0);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "constructIos", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe db* constructIos(db *p0);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "constructStreamBuffer", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe da* constructStreamBuffer(da *p0);
@@ -427,74 +431,74 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "isStreamGood", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static extern unsafe bool isStreamGood(ios_base *p0);
  
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "getStreamState", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe int getStreamState(ios_base *p0);
 
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "streamWidth", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe long streamWidth(ios_base *p0);
     
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "streamWidth", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe long streamWidth(ios_base *p0, long p1);
     
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "writeInt", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe cz* writeInt(cz *p0, int p1);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "getFillChar", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sbyte getFillChar(db *p0);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "getStreamBuffer", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe da* getStreamBuffer(db *p0);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "setStreamState", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void setStreamState(db *p0, int p1, [MarshalAs(UnmanagedType.U1)] bool p2);
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "flushStream", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe cz* flushStream(cz *p0);
     
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "finishOutput", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     internal static extern unsafe void finishOutput(cz *p0);
    
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "getTiedStream", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe cz* getTiedStream(db *p0);
    
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "putChar", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int putChar(da *p0, sbyte p1);
    
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "putChars", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe long putChars(da *p0, sbyte *p1, long p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "isExceptionUncaught", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     internal static extern bool isExceptionUncaught();
 
     [SuppressUnmanagedCodeSecurity]
@@ -515,18 +519,18 @@ internal partial class Module1
 
 
     [SuppressUnmanagedCodeSecurity]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "_cexit", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern void _cexit();
 
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [DllImport("KERNEL32.dll", EntryPoint = "Sleep", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void Sleep(uint p0);
 
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "abort", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void abort();
 
@@ -535,7 +539,7 @@ internal partial class Module1
     internal static extern void __security_init_cookie();
 
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "__FrameUnwindFilter", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS *p0);
@@ -558,7 +562,7 @@ internal partial class Module1
     internal static extern void _Init_thread_lock();
 
 
-    [DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [DllImport("msvcrt.dll", EntryPoint = "terminate", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     internal static extern void terminate();
@@ -1609,7 +1613,7 @@ internal partial class Module1
     /// lock is held.
     /// </summary>
     [SecurityCritical]
-    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
     {
         int result = -1;
         if (func != null)
@@ -1620,8 +1624,8 @@ internal partial class Module1
                 bool added = false;
                 try
                 {
-                    delegate*<void>* value = (delegate*<void>*)Module1.DecodePointer(*__ponexitbegin_e);
-                    delegate*<void>* value2 = (delegate*<void>*)Module1.DecodePointer(*__ponexitend_e);
+                    void** value = (void**)Module1.DecodePointer(*__ponexitbegin_e);
+                    void** value2 = (void**)Module1.DecodePointer(*__ponexitend_e);
                     int num = (int)((byte*)value2 - (byte*)value);
                     // This grows the list when the entry count, which is the byte span divided by
                     // 4, reaches the recorded size minus one.
@@ -1645,8 +1649,8 @@ internal partial class Module1
                             IntPtr intPtr = new IntPtr((int)(num2 + num3));
                             IntPtr intPtr2 = new IntPtr((void*)value);
                             IntPtr intPtr3 = Marshal.ReAllocHGlobal(intPtr2, intPtr);
-                            value2 = (delegate*<void>*)((byte*)intPtr3.ToPointer() + num);
-                            value = (delegate*<void>*)intPtr3.ToPointer();
+                            value2 = (void**)((byte*)intPtr3.ToPointer() + num);
+                            value = (void**)intPtr3.ToPointer();
                             uint val2 = *__pexit_list_size;
                             uint val3;
                             if (512u < val2)
@@ -1668,16 +1672,16 @@ internal partial class Module1
                             IntPtr intPtr6 = Marshal.ReAllocHGlobal(intPtr5, intPtr4);
                             // The end pointer is rebased to the new block using its old offset
                             // from the old start.
-                            value2 = (delegate*<void>*)((byte*)intPtr6.ToPointer() + ((byte*)value2 - (byte*)value));
-                            value = (delegate*<void>*)intPtr6.ToPointer();
+                            value2 = (void**)((byte*)intPtr6.ToPointer() + ((byte*)value2 - (byte*)value));
+                            value = (void**)intPtr6.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4u;
                         }
                     }
-                    *value2 = func;
+                    *value2 = (void*)func;
                     value2++;
                     added = true;
-                    *__ponexitbegin_e = (delegate*<void>*)Module1.EncodePointer((void*)value);
-                    *__ponexitend_e = (delegate*<void>*)Module1.EncodePointer((void*)value2);
+                    *__ponexitbegin_e = (void**)Module1.EncodePointer((void*)value);
+                    *__ponexitend_e = (void**)Module1.EncodePointer((void*)value2);
                 }
                 catch (OutOfMemoryException)
                 {
@@ -1706,7 +1710,7 @@ internal partial class Module1
             // Both exit lists start as 128 bytes holding 32 function-pointer entries, with the end
             // pointer equal to the start pointer, which means the list is empty.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.abj = (delegate*<void>*)Module1.EncodePointer((void*)intPtr);
+            Module1.abj = (void**)Module1.EncodePointer((void*)intPtr);
             Module1.abn = Module1.abj;
             Module1.abk = 32u;
             result = 1;
@@ -1722,7 +1726,7 @@ internal partial class Module1
         if (flag)
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer((void*)intPtr);
+            Module1.__onexitbegin_app_domain = (void**)Module1.EncodePointer((void*)intPtr);
             Module1.__onexitend_app_domain = Module1.__onexitbegin_app_domain;
             Module1.__exit_list_size_app_domain = 32u;
         }

@@ -42,6 +42,13 @@ public partial class ReplayInterface : IDisposable
     private const int MethodCount = 5;
 
     /// <summary>
+    /// Frames the frame loop runs each second.
+    /// </summary>
+    private const int FramesPerSecond = 60;
+
+    private const string LogFilter = "Replay logs (*.xml)|*.xml|All files (*.*)|*.*";
+
+    /// <summary>
     /// A nonzero entry means the user picked that drop-down since the last setDefaultMethod reset.
     /// It is static, so every instance shares the flags.
     /// </summary>
@@ -159,6 +166,79 @@ public partial class ReplayInterface : IDisposable
         stopBtn.Enabled = false;
         devModeDropDown.Enabled = true;
         statusText.Text = "Idle";
+    }
+
+    /**
+     *   Asks for the file to record into, then records into it.
+     **/
+    protected void recordDialog()
+    {
+        SaveFileDialog dialog = new SaveFileDialog();
+        dialog.Filter = LogFilter;
+        if (dialog.ShowDialog(mainForm) == DialogResult.OK)
+        {
+            record(dialog.FileName);
+        }
+    }
+
+    /**
+     *   Records the ticked methods into the file at path.
+     **/
+    internal unsafe void record(string path)
+    {
+        std.NativeStringBuffer nativePath;
+        MarshalString(path, &nativePath);
+        replay.record(&nativePath, inputCheckBox.Checked, networkCheckBox.Checked, authCheckBox.Checked);
+        Module1.ani(&nativePath, 0u);
+        sessionStarted("Recording");
+    }
+
+    /**
+     *   Asks for the log to play, then plays it.
+     **/
+    protected void playbackDialog()
+    {
+        OpenFileDialog dialog = new OpenFileDialog();
+        dialog.Filter = LogFilter;
+        if (dialog.ShowDialog(mainForm) == DialogResult.OK)
+        {
+            play(dialog.FileName);
+        }
+    }
+
+    /**
+     *   Plays the log at path in the mode chosen in the Mode drop-down.
+     **/
+    internal unsafe void play(string path)
+    {
+        replay.NativePlatform.instance.replayModeOverride[GlobalMethod] = stringToMode(modeDropDown.SelectedItem.ToString());
+        std.NativeStringBuffer nativePath;
+        MarshalString(path, &nativePath);
+        replay.play(&nativePath);
+        Module1.ani(&nativePath, 0u);
+        sessionStarted("Playing");
+    }
+
+    /// <summary>
+    /// Leaves only Stop enabled and polls the platform until the session ends.
+    /// </summary>
+    private void sessionStarted(string status)
+    {
+        recordBtn.Enabled = false;
+        playbackBtn.Enabled = false;
+        stopBtn.Enabled = true;
+        devModeDropDown.Enabled = false;
+        statusText.Text = status;
+        timer.Start();
+    }
+
+    /**
+     *   Formats a count of frames as hh:mm:ss.
+     **/
+    internal string timeToString(int frames)
+    {
+        int seconds = frames / FramesPerSecond;
+        return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
     }
 
     #endregion
@@ -560,6 +640,7 @@ public partial class ReplayInterface : IDisposable
         recordBtn.Enabled = true;
         playbackBtn.Enabled = true;
         stopBtn.Enabled = false;
+        devModeDropDown.Enabled = true;
         statusText.Text = "Idle";
         timer.Stop();
     }

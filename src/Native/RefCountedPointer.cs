@@ -34,5 +34,24 @@ namespace Native
         {
             releaseReference(pointer);
         }
+
+        /**
+         *   Lowers the count of the referenced object, deletes the object when the count reaches
+         *   zero, and leaves the pointer empty.
+         **/
+        private static unsafe void releaseReference(RefCountedPointer* pointer)
+        {
+            int referenced = pointer->target;
+            if (referenced != 0)
+            {
+                int* referenceCount = (int*)(referenced + 4);
+                *referenceCount = *referenceCount - 1;
+                if (*referenceCount == 0)
+                {
+                    Module1.delete((void*)referenced);
+                }
+            }
+            pointer->target = 0;
+        }
     }
 }
