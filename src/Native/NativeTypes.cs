@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// A reference-counted native object; its reference count is the int at offset 4.
 /// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 8)]
 public struct RefObj
 {
 }
