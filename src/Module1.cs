@@ -1665,8 +1665,8 @@ internal partial class Module1
                         }
                         catch (OutOfMemoryException)
                         {
-                            // If the doubled growth fails, a smaller increase of 8 bytes is tried.
-                            // The recorded size nevertheless rises by 4 entries.
+                            // If the doubled growth fails, a smaller increase of 8 bytes is tried,
+                            // and the recorded size rises by the same 2 entries.
                             IntPtr intPtr4 = new IntPtr((int)(*__pexit_list_size * 4u + 8u));
                             IntPtr intPtr5 = new IntPtr((void*)value);
                             IntPtr intPtr6 = Marshal.ReAllocHGlobal(intPtr5, intPtr4);
@@ -1674,7 +1674,7 @@ internal partial class Module1
                             // from the old start.
                             value2 = (void**)((byte*)intPtr6.ToPointer() + ((byte*)value2 - (byte*)value));
                             value = (void**)intPtr6.ToPointer();
-                            *__pexit_list_size = *__pexit_list_size + 4u;
+                            *__pexit_list_size = *__pexit_list_size + 2u;
                         }
                     }
                     *value2 = (void*)func;

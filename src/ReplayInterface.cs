@@ -98,12 +98,14 @@ public partial class ReplayInterface : IDisposable
     protected virtual void Dispose(bool disposing)
     {
         // Disposing components also disposes the timer, which was created inside it.
+        // Disposing the main form releases its window and child controls.
         if (disposing)
         {
             if (components != null)
             {
                 components.Dispose();
             }
+            mainForm.Dispose();
         }
     }
 
