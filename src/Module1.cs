@@ -791,14 +791,14 @@ internal partial class Module1
 
     internal static unsafe void releaseObject(co* P_0)
     {
-        Module1.alh(P_0);
+        Module1.releasePointer(P_0);
     }
 
     internal static unsafe ay* assignString(ay* _Left, ay* _Right)
     {
         if (_Left != _Right)
         {
-            Module1.aln(_Left, _Right, 0u, uint.MaxValue);
+            Module1.assignSubstring(_Left, _Right, 0u, uint.MaxValue);
         }
         return _Left;
     }
@@ -807,7 +807,7 @@ internal partial class Module1
     {
         if (_Left != _Right)
         {
-            Module1.alj(_Left, true, 0u);
+            Module1.tidyString(_Left, true, 0u);
             Module1.moveString(_Left, _Right);
         }
         return _Left;
@@ -873,7 +873,7 @@ internal partial class Module1
         *(int*)((uint)_Left + 20u) = *(int*)((uint)_Right + 20u);
         // Resets _Right to an empty string so that it can still be destroyed safely after the
         // move.
-        Module1.alj(_Right, false, 0u);
+        Module1.tidyString(_Right, false, 0u);
     }
 
     internal static unsafe void tidyVector(dg* P_0)
@@ -952,7 +952,7 @@ internal partial class Module1
             {
                 do
                 {
-                    Module1.ani(ptr2, 0u);
+                    Module1.destroyString(ptr2, 0u);
                     ptr2 = (ay*)((uint)ptr2 + 24u);
                 }
                 while (ptr2 != ptr);
@@ -1000,7 +1000,7 @@ internal partial class Module1
             {
                 Module1.eraseTree(P_0, (gp*)(*(int*)((uint)ptr + 8u)));
                 ptr = (gp*)(*(int*)ptr);
-                Module1.aoa((gs*)((uint)_Rootnode + 16u), 0u);
+                Module1.destroyStringPair((gs*)((uint)_Rootnode + 16u), 0u);
                 Module1.deallocate((void*)_Rootnode, 1u, 64u);
                 _Rootnode = ptr;
             }
@@ -1015,7 +1015,7 @@ internal partial class Module1
     internal static unsafe void destroyStringStream(bw* P_0)
     {
         bw* ptr = (bw*)((uint)P_0 + 104u);
-        Module1.apl(ptr);
+        Module1.tidyStringBuffer(ptr);
         Module1.destroyIos((db*)ptr);
     }
 
@@ -1135,7 +1135,7 @@ internal partial class Module1
 
     internal static unsafe void destroyNode(cs* P_0, dp* _Newnode)
     {
-        Module1.aqt((cr*)((uint)_Newnode + 16u), 0u);
+        Module1.destroyVector((cr*)((uint)_Newnode + 16u), 0u);
         Module1.deallocate((void*)_Newnode, 1u, 28u);
     }
 
@@ -1272,13 +1272,13 @@ internal partial class Module1
     {
         // Uninitialization is needed when a stage has started but its completion flag is still
         // clear, or when the native start-up state is still uninitialized.
-        return Module1.asp() && !Module1.aas || Module1.asq() && !Module1.aaz && Module1.__scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
+        return Module1.isPerProcessStarted() && !Module1.perProcessInitialized || Module1.isNativeStarted() && !Module1.nativeInitialized && Module1.__scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool isNativeStateSet()
     {
-        return Module1.aaq;
+        return Module1.nativeStateSet;
     }
 
     internal static void resetInitialized()
@@ -1320,7 +1320,7 @@ internal partial class Module1
     internal static unsafe void initializeDefaultDomain(LanguageSupport* P_0)
     {
         Module1.setHandleTarget((hc*)P_0, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        Module1.ast();
+        Module1.setNativeState();
     }
 
     [SecurityCritical]
@@ -1343,14 +1343,14 @@ internal partial class Module1
         // Exit callbacks run before _cexit, and the flags are cleared so that a later start-up can
         // run again.
         Module1._exit_callback();
-        Module1.aas = false;
-        if (Module1.aaw)
+        Module1.perProcessInitialized = false;
+        if (Module1.nativeRuntimeStarted)
         {
             Module1._cexit();
             Module1.__scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-            Module1.aaw = false;
+            Module1.nativeRuntimeStarted = false;
         }
-        Module1.aaz = false;
+        Module1.nativeInitialized = false;
         return 0;
     }
 
@@ -1364,11 +1364,11 @@ internal partial class Module1
         // user, and only then does the final native teardown run.
         if (Module1.initialized != 0 && Interlocked.Exchange(ref Module1.uninitialized, 1) == 0)
         {
-            bool flag = Interlocked.Decrement(ref Module1.aat) == 0;
+            bool flag = Interlocked.Decrement(ref Module1.domainCount) == 0;
             Module1.callAppExitCallbacks();
             if (flag)
             {
-                Module1.atk();
+                Module1.uninitializeProcess();
             }
         }
     }
@@ -1382,11 +1382,11 @@ internal partial class Module1
         {
             // The counter is decremented only if initialize incremented it, which keeps increments
             // and decrements paired.
-            bool flag = Interlocked.Decrement(ref Module1.aat) == 0;
+            bool flag = Interlocked.Decrement(ref Module1.domainCount) == 0;
             Module1.callAppExitCallbacks();
             if (flag)
             {
-                Module1.atk();
+                Module1.uninitializeProcess();
             }
         }
         catch (Exception ex)
@@ -1431,10 +1431,10 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref Module1.aat);
+                Interlocked.Increment(ref Module1.domainCount);
                 incremented = true;
             }
-            Module1.ath(_this);
+            Module1.initializeStages(_this);
         }
         catch (Exception ex)
         {
@@ -1512,7 +1512,7 @@ internal partial class Module1
     {
         // The old handle is cleared before the new object is stored.
         Module1.lockHandle = null;
-        Module1.atw(value);
+        Module1.allocateLockHandle(value);
     }
 
     [SecurityCritical]
@@ -1520,7 +1520,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool isLockCreated()
     {
-        return Module1.atx() != null;
+        return Module1.getLockObject() != null;
     }
 
     [DebuggerStepThrough]
@@ -1545,7 +1545,7 @@ internal partial class Module1
         Module1.lockReferenceCount--;
         if (Module1.lockReferenceCount == 0)
         {
-            Module1.aty();
+            Module1.freeLockHandle();
         }
     }
 
@@ -1553,14 +1553,14 @@ internal partial class Module1
     [SecurityCritical]
     internal static void enterLock()
     {
-        Monitor.Enter(Module1.atx());
+        Monitor.Enter(Module1.getLockObject());
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void exitLock()
     {
-        Monitor.Exit(Module1.atx());
+        Monitor.Exit(Module1.getLockObject());
     }
 
     [SecurityCritical]
@@ -1710,9 +1710,9 @@ internal partial class Module1
             // Both exit lists start as 128 bytes holding 32 function-pointer entries, with the end
             // pointer equal to the start pointer, which means the list is empty.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.abj = (void**)Module1.EncodePointer((void*)intPtr);
-            Module1.abn = Module1.abj;
-            Module1.abk = 32u;
+            Module1.__onexitbegin_m = (void**)Module1.EncodePointer((void*)intPtr);
+            Module1.__onexitend_m = Module1.__onexitbegin_m;
+            Module1.__exit_list_size_m = 32u;
             result = 1;
         }
         return result;
@@ -1810,7 +1810,7 @@ internal partial class Module1
     {
         *(int*)P_0 = 0;
         *(int*)((uint)P_0 + 4u) = 0;
-        *(int*)P_0 = (int)Module1.aws((dm*)P_0);
+        *(int*)P_0 = (int)Module1.allocateHeadNode((dm*)P_0);
         return P_0;
     }
 
@@ -1841,7 +1841,7 @@ internal partial class Module1
             int num2 = (int)((uint)_Val - (uint)ptr >> 2);
             if (num == *(int*)((uint)P_0 + 8u))
             {
-                Module1.awo(P_0, 1u);
+                Module1.growVector(P_0, 1u);
             }
             co* ptr2 = (co*)(num2 * 4u + *(int*)P_0);
             co* ptr3 = (co*)(*(int*)((uint)P_0 + 4u));
@@ -1881,7 +1881,7 @@ internal partial class Module1
         }
         if (num == *(int*)((uint)P_0 + 8u))
         {
-            Module1.awo(P_0, 1u);
+            Module1.growVector(P_0, 1u);
         }
         co* ptr7 = (co*)(*(int*)((uint)P_0 + 4u));
         co* ptr8 = ptr7;
@@ -1946,7 +1946,7 @@ internal partial class Module1
             {
                 do
                 {
-                    Module1.alh(ptr2);
+                    Module1.releasePointer(ptr2);
                     ptr2 = (co*)((uint)ptr2 + 4u);
                 }
                 while (ptr2 != ptr);

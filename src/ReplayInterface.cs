@@ -191,7 +191,7 @@ public partial class ReplayInterface : IDisposable
         std.NativeStringBuffer nativePath;
         MarshalString(path, &nativePath);
         replay.record(&nativePath, inputCheckBox.Checked, networkCheckBox.Checked, authCheckBox.Checked);
-        Module1.ani(&nativePath, 0u);
+        Module1.destroyString(&nativePath, 0u);
         sessionStarted("Recording");
     }
 
@@ -217,7 +217,7 @@ public partial class ReplayInterface : IDisposable
         std.NativeStringBuffer nativePath;
         MarshalString(path, &nativePath);
         replay.play(&nativePath);
-        Module1.ani(&nativePath, 0u);
+        Module1.destroyString(&nativePath, 0u);
         sessionStarted("Playing");
     }
 

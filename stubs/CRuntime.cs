@@ -114,27 +114,27 @@ internal class ModuleUninitializer
 internal partial class Module1
 {
     /// <summary>The per-process stage is done.</summary>
-    internal static bool aas;
+    internal static bool perProcessInitialized;
 
     /// <summary>The native stage is done.</summary>
-    internal static bool aaz;
+    internal static bool nativeInitialized;
 
     /// <summary>
     /// The native C runtime was started by this module. It stays false: the process's own runtime
     /// is running.
     /// </summary>
-    internal static bool aaw;
+    internal static bool nativeRuntimeStarted;
 
     /// <summary>The native start-up state has been recorded.</summary>
-    internal static bool aaq;
+    internal static bool nativeStateSet;
 
     /// <summary>Domains using the module.</summary>
-    internal static int aat;
+    internal static int domainCount;
 
     /// <summary>Process exit list: encoded begin and end, and its size in entries.</summary>
-    internal static unsafe void** abj;
-    internal static unsafe void** abn;
-    internal static uint abk;
+    internal static unsafe void** __onexitbegin_m;
+    internal static unsafe void** __onexitend_m;
+    internal static uint __exit_list_size_m;
 
     /// <summary>No DllMain call has been made.</summary>
     internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
@@ -162,7 +162,7 @@ internal partial class Module1
     /**
      *   Runs the start-up stages in order.
      **/
-    internal static unsafe void ath(LanguageSupport* languageSupport)
+    internal static unsafe void initializeStages(LanguageSupport* languageSupport)
     {
         Module1.initializedVtables = Progress.Started;
         Module1.initializedVtables = Progress.Finished;
@@ -174,12 +174,12 @@ internal partial class Module1
         }
 
         Module1.initializedNative = Progress.Started;
-        Module1.aaz = true;
+        Module1.nativeInitialized = true;
         Module1.initializedNative = Progress.Finished;
 
         Module1.initializedPerProcess = Progress.Started;
         Module1._initatexit_m();
-        Module1.aas = true;
+        Module1.perProcessInitialized = true;
         Module1.initializedPerProcess = Progress.Finished;
 
         Module1.initializedPerAppDomain = Progress.Started;
@@ -190,32 +190,32 @@ internal partial class Module1
         Module1.initialized = 1;
     }
 
-    internal static void ast()
+    internal static void setNativeState()
     {
         Module1.__scrt_current_native_startup_state = __scrt_native_startup_state.initialized;
-        Module1.aaq = true;
+        Module1.nativeStateSet = true;
     }
 
-    internal static unsafe void atk()
+    internal static unsafe void uninitializeProcess()
     {
         Module1.uninitializeDefaultDomain(null);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool asp()
+    internal static bool isPerProcessStarted()
     {
         return Module1.initializedPerProcess != Progress.NotStarted;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool asq()
+    internal static bool isNativeStarted()
     {
         return Module1.initializedNative != Progress.NotStarted;
     }
 
     internal static unsafe void _exit_callback()
     {
-        fixed (void*** begin = &Module1.abj, end = &Module1.abn)
+        fixed (void*** begin = &Module1.__onexitbegin_m, end = &Module1.__onexitend_m)
         {
             Module1.runExitList(begin, end);
         }
@@ -246,12 +246,12 @@ internal partial class Module1
         *end = *begin;
     }
 
-    internal static unsafe void atw(object value)
+    internal static unsafe void allocateLockHandle(object value)
     {
         Module1.lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static unsafe object atx()
+    internal static unsafe object getLockObject()
     {
         if (Module1.lockHandle == null)
         {
@@ -260,7 +260,7 @@ internal partial class Module1
         return GCHandle.FromIntPtr(new IntPtr(Module1.lockHandle)).Target;
     }
 
-    internal static unsafe void aty()
+    internal static unsafe void freeLockHandle()
     {
         if (Module1.lockHandle != null)
         {
@@ -272,7 +272,7 @@ internal partial class Module1
     /**
      *   Releases one reference-counted pointer.
      **/
-    internal static unsafe void alh(co* pointer)
+    internal static unsafe void releasePointer(co* pointer)
     {
         co.Release(pointer);
     }
@@ -280,7 +280,7 @@ internal partial class Module1
     /**
      *   Assigns count characters of right, from pos on, to left.
      **/
-    internal static unsafe ay* aln(ay* left, ay* right, uint pos, uint count)
+    internal static unsafe ay* assignSubstring(ay* left, ay* right, uint pos, uint count)
     {
         uint size = *(uint*)((byte*)right + 16);
         if (pos > size)
@@ -303,7 +303,7 @@ internal partial class Module1
      *   Frees the heap buffer of s when built and the buffer is on the heap, then leaves an
      *   inline string of newSize characters.
      **/
-    internal static unsafe void alj(ay* s, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
+    internal static unsafe void tidyString(ay* s, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
     {
         uint* capacity = (uint*)((byte*)s + 20);
         if (built && *capacity >= 16u)
@@ -319,9 +319,9 @@ internal partial class Module1
     /**
      *   Destroys a string; flag 1 also deletes the string itself.
      **/
-    internal static unsafe void ani(ay* s, uint flags)
+    internal static unsafe void destroyString(ay* s, uint flags)
     {
-        Module1.alj(s, true, 0u);
+        Module1.tidyString(s, true, 0u);
         if ((flags & 1u) != 0u)
         {
             Module1.delete(s);
@@ -331,16 +331,16 @@ internal partial class Module1
     /**
      *   Destroys both strings of a pair.
      **/
-    internal static unsafe void aoa(gs* pair, uint flags)
+    internal static unsafe void destroyStringPair(gs* pair, uint flags)
     {
-        Module1.ani((ay*)pair, 0u);
-        Module1.ani((ay*)((byte*)pair + 24), 0u);
+        Module1.destroyString((ay*)pair, 0u);
+        Module1.destroyString((ay*)((byte*)pair + 24), 0u);
     }
 
     /**
      *   Frees the vector held by a cr.
      **/
-    internal static unsafe void aqt(cr* value, uint flags)
+    internal static unsafe void destroyVector(cr* value, uint flags)
     {
         // Only the byte size counts for deallocate, so the vector is freed as bytes.
         Module1.tidyVector((dg*)value);
@@ -349,7 +349,7 @@ internal partial class Module1
     /**
      *   Tidies the string buffer of the string stream whose ios part is given.
      **/
-    internal static unsafe void apl(bw* ios)
+    internal static unsafe void tidyStringBuffer(bw* ios)
     {
         // Assumed: the 64-byte string buffer lies just before the ios part.
         Module1.tidyStringBuffer((cx*)((byte*)ios - 64));
@@ -358,7 +358,7 @@ internal partial class Module1
     /**
      *   Grows a vector of pointers so that count more fit, by half again or to what is needed.
      **/
-    internal static unsafe void awo(cn* vector, uint count)
+    internal static unsafe void growVector(cn* vector, uint count)
     {
         byte* begin = (byte*)*(uint*)vector;
         uint size = (uint)((byte*)*(uint*)((byte*)vector + 4) - begin) / 4u;
@@ -386,7 +386,7 @@ internal partial class Module1
     /**
      *   Buys the head node of a tree: linked to itself, black and nil.
      **/
-    internal static unsafe void* aws(dm* tree)
+    internal static unsafe void* allocateHeadNode(dm* tree)
     {
         byte* head = (byte*)Module1.allocate(1u, 44u, true);
         uint address = (uint)(ulong)head;

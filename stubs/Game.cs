@@ -49,10 +49,10 @@ internal class Game : Form
         Module1.resetClient(client);
         Module1.connect(client, &host, args.Length > 1 ? int.Parse(args[1]) : 9933);
         Module1.login(client, &user, &password, &zone, null);
-        Module1.ani(&host, 0u);
-        Module1.ani(&user, 0u);
-        Module1.ani(&password, 0u);
-        Module1.ani(&zone, 0u);
+        Module1.destroyString(&host, 0u);
+        Module1.destroyString(&user, 0u);
+        Module1.destroyString(&password, 0u);
+        Module1.destroyString(&zone, 0u);
 
         frameTimer.Interval = 1000 / 60;
         frameTimer.Tick += frame;
@@ -82,7 +82,7 @@ internal class Game : Form
         ay request;
         setString(&request, "key");
         Module1.send(client, &request, &wrapper);
-        Module1.ani(&request, 0u);
+        Module1.destroyString(&request, 0u);
         handle.Free();
         e.Handled = true;
     }

@@ -22,16 +22,16 @@ public unsafe class RuntimeTests
         Assert.Equal(1, Module1.initialized);
         Assert.Equal(Progress.Finished, Module1.initializedPerProcess);
         Assert.Equal(Progress.Finished, Module1.initializedPerAppDomain);
-        Assert.True(Module1.aas && Module1.aaz);
+        Assert.True(Module1.perProcessInitialized && Module1.nativeInitialized);
         Assert.True(Module1.isLockCreated());
     }
 
     [Fact]
     public void atexitListGrowsAndRunsNewestFirst()
     {
-        uint size = Module1.abk;
-        fixed (void*** begin = &Module1.abj, end = &Module1.abn)
-        fixed (uint* listSize = &Module1.abk)
+        uint size = Module1.__exit_list_size_m;
+        fixed (void*** begin = &Module1.__onexitbegin_m, end = &Module1.__onexitend_m)
+        fixed (uint* listSize = &Module1.__exit_list_size_m)
         {
             Assert.Equal(0, Module1._atexit_helper(&registeredFirst, listSize, end, begin));
             for (int i = 0; i < 40; i++)
@@ -40,7 +40,7 @@ public unsafe class RuntimeTests
             }
             Assert.Equal(-1, Module1._atexit_helper(null, listSize, end, begin));
         }
-        Assert.True(Module1.abk > size);
+        Assert.True(Module1.__exit_list_size_m > size);
 
         Module1._exit_callback();
         Assert.Equal(41, calls.Count);
@@ -82,7 +82,7 @@ public unsafe class RuntimeTests
         assign(&s, longest);
         Assert.Equal(longest, read((sbyte*)*(uint*)&s, 100));
         Assert.True(heap == Module1.@new(41u));
-        Module1.ani(&s, 0u);
+        Module1.destroyString(&s, 0u);
     }
 
     [Fact]
