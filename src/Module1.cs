@@ -9,13 +9,12 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
 using b;
+using Native;
 using pugi;
 using sfs;
 using SmartFoxClient;
 using std;
 using sys;
-using ay = std.NativeStringBuffer;
-using co = Native.RefCountedPointer;
 
 internal partial class Module1
 {
@@ -236,7 +235,7 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe ay* replaceString(ay *p0, ay *p1, ay *p2, ay *p3, ay *p4, [MarshalAs(UnmanagedType.U1)] bool p5);
+    internal static extern unsafe NativeStringBuffer* replaceString(NativeStringBuffer *p0, NativeStringBuffer *p1, NativeStringBuffer *p2, NativeStringBuffer *p3, NativeStringBuffer *p4, [MarshalAs(UnmanagedType.U1)] bool p5);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
@@ -353,7 +352,7 @@ internal partial class Module1
    
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe ay* getXmlString(ay *p0, xml_node p1, sbyte *p2, ay *p3);
+    internal static extern unsafe NativeStringBuffer* getXmlString(NativeStringBuffer *p0, xml_node p1, sbyte *p2, NativeStringBuffer *p3);
   
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -369,7 +368,7 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void setXmlString(xml_node p0, sbyte *p1, ay *p2);
+    internal static extern unsafe void setXmlString(xml_node p0, sbyte *p1, NativeStringBuffer *p2);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -573,56 +572,56 @@ internal partial class Module1
  
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe SFSBaseData* getSFSData(SFSObjectWrapper *p0, ay *p1);
+    internal static extern unsafe SFSBaseData* getSFSData(SFSObjectWrapper *p0, NativeStringBuffer *p1);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool getSFSBool(SFSObjectWrapper *p0, ay *p1, [MarshalAs(UnmanagedType.U1)] bool p2);
+    internal static extern unsafe bool getSFSBool(SFSObjectWrapper *p0, NativeStringBuffer *p1, [MarshalAs(UnmanagedType.U1)] bool p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe float getSFSFloat(SFSObjectWrapper *p0, ay *p1, float p2);
+    internal static extern unsafe float getSFSFloat(SFSObjectWrapper *p0, NativeStringBuffer *p1, float p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe double getSFSDouble(SFSObjectWrapper *p0, ay *p1, double p2);
+    internal static extern unsafe double getSFSDouble(SFSObjectWrapper *p0, NativeStringBuffer *p1, double p2);
     
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe short getSFSShort(SFSObjectWrapper *p0, ay *p1, short p2);
+    internal static extern unsafe short getSFSShort(SFSObjectWrapper *p0, NativeStringBuffer *p1, short p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int getSFSInt(SFSObjectWrapper *p0, ay *p1, int p2);
+    internal static extern unsafe int getSFSInt(SFSObjectWrapper *p0, NativeStringBuffer *p1, int p2);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe long getSFSLong(SFSObjectWrapper *p0, ay *p1, long p2);
+    internal static extern unsafe long getSFSLong(SFSObjectWrapper *p0, NativeStringBuffer *p1, long p2);
   
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe ay* getSFSString(SFSObjectWrapper *p0, ay *p1, ay *p2, ay *p3);
+    internal static extern unsafe NativeStringBuffer* getSFSString(SFSObjectWrapper *p0, NativeStringBuffer *p1, NativeStringBuffer *p2, NativeStringBuffer *p3);
   
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe dh* getSFSIntArray(SFSObjectWrapper *p0, dh *p1, ay *p2, dh *p3);
+    internal static extern unsafe dh* getSFSIntArray(SFSObjectWrapper *p0, dh *p1, NativeStringBuffer *p2, dh *p3);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe dg* getSFSByteArray(SFSObjectWrapper *p0, dg *p1, ay *p2, dg *p3);
+    internal static extern unsafe dg* getSFSByteArray(SFSObjectWrapper *p0, dg *p1, NativeStringBuffer *p2, dg *p3);
    
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe cw* getSFSStringArray(SFSObjectWrapper *p0, cw *p1, ay *p2, cw *p3);
+    internal static extern unsafe cw* getSFSStringArray(SFSObjectWrapper *p0, cw *p1, NativeStringBuffer *p2, cw *p3);
    
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe co* getSFSObject(SFSObjectWrapper *p0, co *p1, ay *p2);
+    internal static extern unsafe RefCountedPointer* getSFSObject(SFSObjectWrapper *p0, RefCountedPointer *p1, NativeStringBuffer *p2);
     
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe SFSArrayWrapper* getSFSArray(SFSObjectWrapper *p0, ay *p1);
+    internal static extern unsafe SFSArrayWrapper* getSFSArray(SFSObjectWrapper *p0, NativeStringBuffer *p1);
  
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -789,12 +788,12 @@ internal partial class Module1
         return jt;
     }
 
-    internal static unsafe void releaseObject(co* P_0)
+    internal static unsafe void releaseObject(RefCountedPointer* P_0)
     {
         Module1.releasePointer(P_0);
     }
 
-    internal static unsafe ay* assignString(ay* _Left, ay* _Right)
+    internal static unsafe NativeStringBuffer* assignString(NativeStringBuffer* _Left, NativeStringBuffer* _Right)
     {
         if (_Left != _Right)
         {
@@ -803,7 +802,7 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe ay* moveAssignString(ay* _Left, ay* _Right)
+    internal static unsafe NativeStringBuffer* moveAssignString(NativeStringBuffer* _Left, NativeStringBuffer* _Right)
     {
         if (_Left != _Right)
         {
@@ -851,7 +850,7 @@ internal partial class Module1
     /// terminator, are copied. Otherwise only the heap pointer is taken over and cleared in _Right,
     /// so the buffer has a single owner.
     /// </summary>
-    internal static unsafe void moveString(ay* _Left, ay* _Right)
+    internal static unsafe void moveString(NativeStringBuffer* _Left, NativeStringBuffer* _Right)
     {
         if ((uint)(*(int*)((uint)_Right + 20u)) < 16u)
         {
@@ -946,14 +945,14 @@ internal partial class Module1
         uint num = (uint)(*(int*)P_0);
         if (num != 0u)
         {
-            ay* ptr = (ay*)(*(int*)((uint)P_0 + 4u));
-            ay* ptr2 = (ay*)num;
+            NativeStringBuffer* ptr = (NativeStringBuffer*)(*(int*)((uint)P_0 + 4u));
+            NativeStringBuffer* ptr2 = (NativeStringBuffer*)num;
             if (ptr2 != ptr)
             {
                 do
                 {
                     Module1.destroyString(ptr2, 0u);
-                    ptr2 = (ay*)((uint)ptr2 + 24u);
+                    ptr2 = (NativeStringBuffer*)((uint)ptr2 + 24u);
                 }
                 while (ptr2 != ptr);
             }
@@ -1152,7 +1151,7 @@ internal partial class Module1
         ClientServices.Instance = new ClientServices(new SFSClientHandler(), false);
     }
 
-    internal static unsafe void connect(SFSClient* P_0, ay* server, int port)
+    internal static unsafe void connect(SFSClient* P_0, NativeStringBuffer* server, int port)
     {
         string server2 = ManagedUtilities.ConvertToManagedString(server);
         ClientServices.Instance.Connect(server2, port);
@@ -1163,7 +1162,7 @@ internal partial class Module1
         ClientServices.Instance.Disconnect();
     }
 
-    internal static unsafe void login(SFSClient* P_0, ay* username, ay* password, ay* zone, SFSObjectWrapper* @params)
+    internal static unsafe void login(SFSClient* P_0, NativeStringBuffer* username, NativeStringBuffer* password, NativeStringBuffer* zone, SFSObjectWrapper* @params)
     {
         Module1.loginWithParams(username, password, zone, @params);
     }
@@ -1178,7 +1177,7 @@ internal partial class Module1
         ClientServices.Instance.KeepAlive();
     }
 
-    internal static unsafe void send(SFSClient* P_0, ay* request, SFSObjectWrapper* @params)
+    internal static unsafe void send(SFSClient* P_0, NativeStringBuffer* request, SFSObjectWrapper* @params)
     {
         Module1.sendRequest(P_0, request, @params);
     }
@@ -1187,7 +1186,7 @@ internal partial class Module1
     /// A zero value at offset 16 is bumped to 0.001 before sending, so after the first send it is
     /// never exactly zero.
     /// </summary>
-    internal static unsafe void sendRequest(SFSClient* P_0, ay* request, SFSObjectWrapper* @params)
+    internal static unsafe void sendRequest(SFSClient* P_0, NativeStringBuffer* request, SFSObjectWrapper* @params)
     {
         if (*(float*)((uint)P_0 + 16u) == 0f)
         {
@@ -1198,7 +1197,7 @@ internal partial class Module1
         ClientServices.Instance.SendRequest(request2, data);
     }
 
-    internal static unsafe void loginWithParams(ay* username, ay* password, ay* zone, SFSObjectWrapper* additionalParams)
+    internal static unsafe void loginWithParams(NativeStringBuffer* username, NativeStringBuffer* password, NativeStringBuffer* zone, SFSObjectWrapper* additionalParams)
     {
         string userName = ManagedUtilities.ConvertToManagedString(username);
         string password2 = ManagedUtilities.ConvertToManagedString(password);
@@ -1832,20 +1831,20 @@ internal partial class Module1
     /// the new storage after the grow. Each stored non-null object has the count at offset 4 raised
     /// by one.
     /// </summary>
-    internal static unsafe void pushBack(cn* P_0, co* _Val)
+    internal static unsafe void pushBack(cn* P_0, RefCountedPointer* _Val)
     {
         int num = *(int*)((uint)P_0 + 4u);
         if ((uint)_Val < (uint)num && !((uint)(*(int*)P_0) > (uint)_Val))
         {
-            co* ptr = (co*)(*(int*)P_0);
+            RefCountedPointer* ptr = (RefCountedPointer*)(*(int*)P_0);
             int num2 = (int)((uint)_Val - (uint)ptr >> 2);
             if (num == *(int*)((uint)P_0 + 8u))
             {
                 Module1.growVector(P_0, 1u);
             }
-            co* ptr2 = (co*)(num2 * 4u + *(int*)P_0);
-            co* ptr3 = (co*)(*(int*)((uint)P_0 + 4u));
-            co* ptr4 = ptr3;
+            RefCountedPointer* ptr2 = (RefCountedPointer*)(num2 * 4u + *(int*)P_0);
+            RefCountedPointer* ptr3 = (RefCountedPointer*)(*(int*)((uint)P_0 + 4u));
+            RefCountedPointer* ptr4 = ptr3;
             bool flag = false;
             try
             {
@@ -1883,8 +1882,8 @@ internal partial class Module1
         {
             Module1.growVector(P_0, 1u);
         }
-        co* ptr7 = (co*)(*(int*)((uint)P_0 + 4u));
-        co* ptr8 = ptr7;
+        RefCountedPointer* ptr7 = (RefCountedPointer*)(*(int*)((uint)P_0 + 4u));
+        RefCountedPointer* ptr8 = ptr7;
         bool flag2 = false;
         try
         {
@@ -1940,14 +1939,14 @@ internal partial class Module1
         uint num = (uint)(*(int*)P_0);
         if (num != 0u)
         {
-            co* ptr = (co*)(*(int*)((uint)P_0 + 4u));
-            co* ptr2 = (co*)num;
+            RefCountedPointer* ptr = (RefCountedPointer*)(*(int*)((uint)P_0 + 4u));
+            RefCountedPointer* ptr2 = (RefCountedPointer*)num;
             if (ptr2 != ptr)
             {
                 do
                 {
                     Module1.releasePointer(ptr2);
-                    ptr2 = (co*)((uint)ptr2 + 4u);
+                    ptr2 = (RefCountedPointer*)((uint)ptr2 + 4u);
                 }
                 while (ptr2 != ptr);
             }
@@ -1966,7 +1965,7 @@ internal partial class Module1
         return P_1;
     }
 
-    internal static unsafe eg* setTarget(eg* P_0, ay* P_1)
+    internal static unsafe eg* setTarget(eg* P_0, NativeStringBuffer* P_1)
     {
         *(int*)P_0 = (int)P_1;
         return P_0;

@@ -5,8 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using b;
-using ay = std.NativeStringBuffer;
-using co = Native.RefCountedPointer;
+using Native;
+using std;
 
 namespace System.Runtime.CompilerServices
 {
@@ -272,15 +272,15 @@ internal partial class Module1
     /**
      *   Releases one reference-counted pointer.
      **/
-    internal static unsafe void releasePointer(co* pointer)
+    internal static unsafe void releasePointer(RefCountedPointer* pointer)
     {
-        co.Release(pointer);
+        RefCountedPointer.Release(pointer);
     }
 
     /**
      *   Assigns count characters of right, from pos on, to left.
      **/
-    internal static unsafe ay* assignSubstring(ay* left, ay* right, uint pos, uint count)
+    internal static unsafe NativeStringBuffer* assignSubstring(NativeStringBuffer* left, NativeStringBuffer* right, uint pos, uint count)
     {
         uint size = *(uint*)((byte*)right + 16);
         if (pos > size)
@@ -294,7 +294,7 @@ internal partial class Module1
         {
             count = size - pos;
         }
-        return ay.assign(left, ay.data(right) + pos, count);
+        return NativeStringBuffer.assign(left, NativeStringBuffer.data(right) + pos, count);
     }
 
     private static readonly byte[] outOfRangeMessage = System.Text.Encoding.ASCII.GetBytes("invalid string position\0");
@@ -303,12 +303,12 @@ internal partial class Module1
      *   Frees the heap buffer of s when built and the buffer is on the heap, then leaves an
      *   inline string of newSize characters.
      **/
-    internal static unsafe void tidyString(ay* s, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
+    internal static unsafe void tidyString(NativeStringBuffer* s, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
     {
         uint* capacity = (uint*)((byte*)s + 20);
         if (built && *capacity >= 16u)
         {
-            sbyte* buffer = ay.data(s);
+            sbyte* buffer = NativeStringBuffer.data(s);
             Module1.deallocate(buffer, *capacity + 1u, 1u);
         }
         *capacity = 15u;
@@ -319,7 +319,7 @@ internal partial class Module1
     /**
      *   Destroys a string; flag 1 also deletes the string itself.
      **/
-    internal static unsafe void destroyString(ay* s, uint flags)
+    internal static unsafe void destroyString(NativeStringBuffer* s, uint flags)
     {
         Module1.tidyString(s, true, 0u);
         if ((flags & 1u) != 0u)
@@ -333,8 +333,8 @@ internal partial class Module1
      **/
     internal static unsafe void destroyStringPair(gs* pair, uint flags)
     {
-        Module1.destroyString((ay*)pair, 0u);
-        Module1.destroyString((ay*)((byte*)pair + 24), 0u);
+        Module1.destroyString((NativeStringBuffer*)pair, 0u);
+        Module1.destroyString((NativeStringBuffer*)((byte*)pair + 24), 0u);
     }
 
     /**

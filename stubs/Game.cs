@@ -8,7 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using Sfs2X.Entities.Data;
 using sfs;
-using ay = std.NativeStringBuffer;
+using std;
 
 internal class Game : Form
 {
@@ -41,7 +41,7 @@ internal class Game : Form
 
         client = (SFSClient*)Module1.@new((uint)sizeof(SFSClient));
         *(float*)((byte*)client + 16) = 0f;
-        ay host, user, password, zone;
+        NativeStringBuffer host, user, password, zone;
         setString(&host, args.Length > 0 ? args[0] : "localhost");
         setString(&user, args.Length > 2 ? args[2] : "tester");
         setString(&password, "");
@@ -79,7 +79,7 @@ internal class Game : Form
         GCHandle handle = GCHandle.Alloc(parameters);
         SFSObjectWrapper wrapper;
         *(int*)&wrapper = (int)GCHandle.ToIntPtr(handle);
-        ay request;
+        NativeStringBuffer request;
         setString(&request, "key");
         Module1.send(client, &request, &wrapper);
         Module1.destroyString(&request, 0u);
@@ -105,12 +105,12 @@ internal class Game : Form
         eventList.TopIndex = eventList.Items.Count - 1;
     }
 
-    private static unsafe void setString(ay* s, string text)
+    private static unsafe void setString(NativeStringBuffer* s, string text)
     {
         byte[] chars = Encoding.UTF8.GetBytes(text);
         fixed (byte* first = chars)
         {
-            ay.assign(s, (sbyte*)first, (uint)chars.Length);
+            NativeStringBuffer.assign(s, (sbyte*)first, (uint)chars.Length);
         }
     }
 }
