@@ -629,7 +629,7 @@ internal partial class Module1
 
     internal static unsafe void* allocate(uint _Count, uint _Sz, [MarshalAs(UnmanagedType.U1)] bool _Try_aligned_allocation)
     {
-        void* ptr = (void*)0;
+        void* ptr = null;
         if (_Count != 0u)
         {
             // The product num is computed before the overflow check on the next line, so it is
@@ -1088,8 +1088,8 @@ internal partial class Module1
             uint num = (uint)((int)((uint)end - (uint)Module1.beginOfGetArea((da*)P_0)));
             Module1.deallocate((void*)Module1.beginOfGetArea((da*)P_0), num, 1u);
         }
-        Module1.setGetArea((da*)P_0, (sbyte*)null, null, null);
-        Module1.setPutArea((da*)P_0, (sbyte*)null, null);
+        Module1.setGetArea((da*)P_0, null, null, null);
+        Module1.setPutArea((da*)P_0, null, null);
         *(int*)((uint)P_0 + 56u) = 0;
         *(int*)((uint)P_0 + 60u) = *(int*)((uint)P_0 + 60u) & -2;
     }
@@ -1153,8 +1153,7 @@ internal partial class Module1
 
     internal static unsafe void connect(SFSClient* P_0, NativeStringBuffer* server, int port)
     {
-        string server2 = ManagedUtilities.ConvertToManagedString(server);
-        ClientServices.Instance.Connect(server2, port);
+        ClientServices.Instance.Connect(ManagedUtilities.ConvertToManagedString(server), port);
     }
 
     internal static unsafe void disconnect(SFSClient* P_0)
@@ -1192,18 +1191,17 @@ internal partial class Module1
         {
             *(float*)((uint)P_0 + 16u) = 0.001f;
         }
-        string request2 = ManagedUtilities.ConvertToManagedString(request);
         Sfs2X.Entities.Data.SFSObject data = ManagedUtilities.ConvertToManagedSFSObject(@params);
-        ClientServices.Instance.SendRequest(request2, data);
+        ClientServices.Instance.SendRequest(ManagedUtilities.ConvertToManagedString(request), data);
     }
 
     internal static unsafe void loginWithParams(NativeStringBuffer* username, NativeStringBuffer* password, NativeStringBuffer* zone, SFSObjectWrapper* additionalParams)
     {
         string userName = ManagedUtilities.ConvertToManagedString(username);
-        string password2 = ManagedUtilities.ConvertToManagedString(password);
+        string passwordText = ManagedUtilities.ConvertToManagedString(password);
         string zoneName = ManagedUtilities.ConvertToManagedString(zone);
-        Sfs2X.Entities.Data.SFSObject additionalParams2 = ManagedUtilities.ConvertToManagedSFSObject(additionalParams);
-        ClientServices.Instance.Login(userName, password2, zoneName, additionalParams2);
+        Sfs2X.Entities.Data.SFSObject data = ManagedUtilities.ConvertToManagedSFSObject(additionalParams);
+        ClientServices.Instance.Login(userName, passwordText, zoneName, data);
     }
 
     internal static unsafe void fixedUpdate(SFSClient* P_0, sys.msg.MsgUpdate* P_1)
@@ -1261,7 +1259,7 @@ internal partial class Module1
     internal static unsafe int doNothing(void* cookie)
     {
         // Returns 0 with no effect; the cookie is ignored.
-        GC.KeepAlive(2147483647);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -1297,22 +1295,22 @@ internal partial class Module1
 
     internal static void resetInitializedPerAppDomain()
     {
-        Module1.initializedPerAppDomain = (Progress)0;
+        Module1.initializedPerAppDomain = Progress.NotStarted;
     }
 
     internal static void resetInitializedPerProcess()
     {
-        Module1.initializedPerProcess = (Progress)0;
+        Module1.initializedPerProcess = Progress.NotStarted;
     }
 
     internal static void resetInitializedVtables()
     {
-        Module1.initializedVtables = (Progress)0;
+        Module1.initializedVtables = Progress.NotStarted;
     }
 
     internal static void resetInitializedNative()
     {
-        Module1.initializedNative = (Progress)0;
+        Module1.initializedNative = Progress.NotStarted;
     }
 
     [SecuritySafeCritical]
@@ -1356,7 +1354,7 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [PrePrepareMethod]
     [SecurityCritical]
-    internal static void domainUnload(object A_0, EventArgs A_1)
+    internal static void domainUnload(object sender, EventArgs e)
     {
         // The exchange ensures that only the first unload past initialization does the teardown,
         // even when several unload events arrive. The shared count at zero means this was the last
@@ -1458,8 +1456,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe string getHandleTarget(hc* P_0)
     {
-        IntPtr intPtr = new IntPtr(*(int*)P_0);
-        GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
+        GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(*(int*)P_0));
         return (string)gchandle.Target;
     }
 
@@ -1467,8 +1464,7 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe hc* setHandleTarget(hc* P_0, string value)
     {
-        IntPtr intPtr = new IntPtr(*(int*)P_0);
-        GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
+        GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(*(int*)P_0));
         gchandle.Target = value;
         return P_0;
     }
@@ -1477,8 +1473,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void freeHandle(hc* P_0)
     {
-        IntPtr intPtr = new IntPtr(*(int*)P_0);
-        GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
+        GCHandle gchandle = GCHandle.FromIntPtr(new IntPtr(*(int*)P_0));
         // The stored handle is zeroed after Free so that it is never used again.
         gchandle.Free();
         *(int*)P_0 = 0;
@@ -1488,8 +1483,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe hc* allocateHandle(hc* P_0)
     {
-        IntPtr intPtr = GCHandle.ToIntPtr(GCHandle.Alloc(null));
-        *(int*)P_0 = (int)intPtr.ToPointer();
+        *(int*)P_0 = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
         return P_0;
     }
 
@@ -1499,8 +1493,7 @@ internal partial class Module1
     {
         if (Module1.lockHandle != null)
         {
-            IntPtr intPtr = new IntPtr(Module1.lockHandle);
-            return (ValueType)GCHandle.FromIntPtr(intPtr);
+            return GCHandle.FromIntPtr(new IntPtr(Module1.lockHandle));
         }
         return null;
     }
@@ -1617,8 +1610,7 @@ internal partial class Module1
         int result = -1;
         if (func != null)
         {
-            bool flag = Module1.tryEnterLock();
-            if (flag)
+            if (Module1.tryEnterLock())
             {
                 bool added = false;
                 try
@@ -1645,11 +1637,9 @@ internal partial class Module1
                             {
                                 num3 = 2048u;
                             }
-                            IntPtr intPtr = new IntPtr((int)(num2 + num3));
-                            IntPtr intPtr2 = new IntPtr((void*)value);
-                            IntPtr intPtr3 = Marshal.ReAllocHGlobal(intPtr2, intPtr);
-                            value2 = (void**)((byte*)intPtr3.ToPointer() + num);
-                            value = (void**)intPtr3.ToPointer();
+                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(value), new IntPtr((int)(num2 + num3)));
+                            value2 = (void**)((byte*)block.ToPointer() + num);
+                            value = (void**)block.ToPointer();
                             uint val2 = *__pexit_list_size;
                             uint val3;
                             if (512u < val2)
@@ -1666,13 +1656,11 @@ internal partial class Module1
                         {
                             // If the doubled growth fails, a smaller increase of 8 bytes is tried,
                             // and the recorded size rises by the same 2 entries.
-                            IntPtr intPtr4 = new IntPtr((int)(*__pexit_list_size * 4u + 8u));
-                            IntPtr intPtr5 = new IntPtr((void*)value);
-                            IntPtr intPtr6 = Marshal.ReAllocHGlobal(intPtr5, intPtr4);
+                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(value), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
                             // The end pointer is rebased to the new block using its old offset
                             // from the old start.
-                            value2 = (void**)((byte*)intPtr6.ToPointer() + ((byte*)value2 - (byte*)value));
-                            value = (void**)intPtr6.ToPointer();
+                            value2 = (void**)((byte*)block.ToPointer() + ((byte*)value2 - (byte*)value));
+                            value = (void**)block.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 2u;
                         }
                     }
@@ -1702,9 +1690,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool flag = Module1.initializeLock();
         int result = 0;
-        if (flag)
+        if (Module1.initializeLock())
         {
             // Both exit lists start as 128 bytes holding 32 function-pointer entries, with the end
             // pointer equal to the start pointer, which means the list is empty.
@@ -1721,8 +1708,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool flag = Module1.initializeLock();
-        if (flag)
+        if (Module1.initializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
             Module1.__onexitbegin_app_domain = (void**)Module1.EncodePointer((void*)intPtr);

@@ -656,7 +656,7 @@ public partial class ReplayInterface : IDisposable
     {
         // Elapsed frames since savedClock, formatted by timeToString.
         int frames = (replay.NativePlatform.instance.clock - replay.NativePlatform.instance.savedClock);
-        recordTimeLabel.Text = Convert.ToString(timeToString(frames));
+        recordTimeLabel.Text = timeToString(frames);
         // The native global mode returning to Idle marks the end of playback, so the UI resets and
         // polling stops.
         if (replay.NativePlatform.instance.replayModeOverride[GlobalMethod] == ReplayMode.Idle)
